@@ -24,6 +24,7 @@ public class Title : MonoBehaviour
 
         soundIntro = gameObject.AddComponent<AudioSource>();
         soundIntro.clip = clipIntro;
+        soundIntro.Play();
 
         // Missing record keys show as 0.0 before any run has finished.
         topSpeed = !PlayerPrefs.HasKey("topSpeed") ? 0 : PlayerPrefs.GetFloat("topSpeed");
