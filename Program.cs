@@ -24,6 +24,7 @@ public static class Program
     {
         SceneManager.loading = null;
         SceneManager.objects.Clear();
+        shown.Clear();
         Console.WriteLine("Scene: " + scene);
         if (scene == "title")
         {
