@@ -84,7 +84,7 @@ public class GameManager : MonoBehaviour
         int[] xOffsets = new int[]{0, 4, 6, 8, 10};
         int xOffset = xOffsets[Random.Range(0, xOffsets.Length)];
 
-        LevelSegment currentPiece = Object.Instantiate(pieces, Vector3.zero, Quaternion.identity) as LevelSegment;
+        LevelSegment currentPiece = Object.Instantiate(pieces, Vector3.zero, Quaternion.identity);
         // The piece is centred half its width past the edge plus a gap of 0 to 10, e.g. width 8,
         // edge 20, gap 4 gives x 28; y is -4, -3 or -2.
         currentPiece.transform.position = new Vector3(levelEdge + currentPiece.GetWidth() / 2 + xOffset, -4 + Random.Range(0, 3), 0);
@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
 
     void AppendBackground()
     {
-        LevelSegment bgPiece = Object.Instantiate(background, Vector3.zero, Quaternion.identity) as LevelSegment;
+        LevelSegment bgPiece = Object.Instantiate(background, Vector3.zero, Quaternion.identity);
         // Backgrounds sit at z 40, behind the level, and are laid edge to edge with no gap.
         bgPiece.transform.position = new Vector3(bgEdge + bgPiece.GetWidth() / 2, -4, 40);
         bgPiece.transform.parent = segmentHolder;
