@@ -29,7 +29,7 @@ public class ShroomControllerScript : MonoBehaviour
 
         if (isDashing)
         {
-            dashTimeLeft = dashTimeLeft - Time.deltaTime;
+            dashTimeLeft -= Time.deltaTime;
             isDashing = dashTimeLeft > 0;
         }
 

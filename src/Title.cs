@@ -42,7 +42,7 @@ public class Title : MonoBehaviour
 
         // Counts seconds since scene start; canvasDelay is whole seconds, so 0 shows the menu on
         // the first frame.
-        timeProgressed = timeProgressed + (1 * Time.deltaTime);
+        timeProgressed += Time.deltaTime;
 
         if (timeProgressed > canvasDelay)
         {
