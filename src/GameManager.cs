@@ -30,10 +30,10 @@ public class GameManager : MonoBehaviour
         GameObject[] segArray = GameObject.FindGameObjectsWithTag("LevelSegment");
         foreach (GameObject go in segArray)
         {
-            LevelSegment pieces = go.GetComponent<LevelSegment>();
+            LevelSegment segment = go.GetComponent<LevelSegment>();
             // Every object tagged LevelSegment must carry a LevelSegment component, or this
             // throws.
-            levelEdge = Mathf.Max(levelEdge, pieces.GetFarEdge());
+            levelEdge = Mathf.Max(levelEdge, segment.GetFarEdge());
         }
 
         soundStart = gameObject.AddComponent<AudioSource>();
@@ -80,11 +80,11 @@ public class GameManager : MonoBehaviour
     {
         // segments must be non-empty; Random.Range with ints excludes the upper bound.
         int pieceIndex = Random.Range(0, segments.Count);
-        LevelSegment pieces = segments[pieceIndex];
+        LevelSegment prefab = segments[pieceIndex];
         int[] xOffsets = new int[]{0, 4, 6, 8, 10};
         int xOffset = xOffsets[Random.Range(0, xOffsets.Length)];
 
-        LevelSegment currentPiece = Object.Instantiate(pieces, Vector3.zero, Quaternion.identity);
+        LevelSegment currentPiece = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         // The piece is centred half its width past the edge plus a gap of 0 to 10, e.g. width 8,
         // edge 20, gap 4 gives x 28; y is -4, -3 or -2.
         currentPiece.transform.position = new Vector3(levelEdge + currentPiece.GetWidth() / 2 + xOffset, -4 + Random.Range(0, 3), 0);
