@@ -134,7 +134,7 @@ public static class Program
             foreach (LevelSegment ground in All<LevelSegment>())
             {
                 Vector3 place = ground.transform.position;
-                float top = place.y + 0.5f;
+                float top = place.y + ground.GetComponent<SpriteRenderer>().sprite.bounds.max.y * ground.transform.localScale.y;
                 if (place.z < 40 && Math.Abs(to.x - place.x) <= ground.GetWidth() / 2 && from.y >= top && to.y <= top)
                 {
                     to.y = top;
